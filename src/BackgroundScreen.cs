@@ -160,16 +160,16 @@ namespace ButtonsGame
             if (!playingGame)
             {
                 playingGame = true;
-                buttonPressedTime = gameTime.TotalRealTime;
+                buttonPressedTime = gameTime.TotalGameTime;
                 AddSequenceObject();
             }
 
-            if (gameTime.TotalRealTime - buttonPressedTime > buttonPressWait)
+            if (gameTime.TotalGameTime - buttonPressedTime > buttonPressWait)
             {
                 RemoveButtonTint();
             }
 
-            if (gameTime.TotalRealTime - buttonPressedTime > computersButtonPressTimeOut)
+            if (gameTime.TotalGameTime - buttonPressedTime > computersButtonPressTimeOut)
             {
                 computersButtonPressTimeOut = buttonPressWait;
                 CheckComputerButtonPresses(gameTime);
@@ -199,7 +199,7 @@ namespace ButtonsGame
             byte fadeAlpha = TransitionAlpha;
 
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             spriteBatch.Draw(backgroundTexture, viewPortRect, new Color(fadeAlpha, fadeAlpha, fadeAlpha));
 
             bButton.DrawGameObject(spriteBatch);
@@ -358,7 +358,7 @@ namespace ButtonsGame
                         
 
 
-                        buttonPressedTime = gameTime.TotalRealTime;
+                        buttonPressedTime = gameTime.TotalGameTime;
 
                         game.soundBank.PlayCue(sound);
 

@@ -211,16 +211,16 @@ namespace ButtonsGame
             // A new banner starts only after the previous one has run its time and something is
             // queued, so at most one challenge is taken per frame and each is shown for five
             // seconds.
-            if (gameTime.TotalRealTime - challengeCompleteTime > challengeCompleteWaitTime && completedChallenges.Count != 0)
+            if (gameTime.TotalGameTime - challengeCompleteTime > challengeCompleteWaitTime && completedChallenges.Count != 0)
             {
                 challengeCompleteWaitTime = TimeSpan.FromSeconds(5);
-                challengeCompleteTime = gameTime.TotalRealTime;
+                challengeCompleteTime = gameTime.TotalGameTime;
                 challengeDescription = GetChallengeDescription(completedChallenges.Dequeue());
                 game.soundBank.PlayCue("challengeChime");
             }
 
             // Real time is used, so a paused or slowed game does not stretch the banner.
-            if (gameTime.TotalRealTime - challengeCompleteTime < challengeCompleteWaitTime)
+            if (gameTime.TotalGameTime - challengeCompleteTime < challengeCompleteWaitTime)
             {
 
                 // The backdrop sits 288 pixels below the screen centre, with the heading at 278

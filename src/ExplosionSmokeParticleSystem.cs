@@ -52,7 +52,7 @@ namespace ButtonsGame
 
             // Alpha blending rather than additive blending lets the dark texture darken what lies
             // behind it.
-            spriteBlendMode = SpriteBlendMode.AlphaBlend;
+            spriteBlendMode = BlendState.AlphaBlend;
 
             DrawOrder = AlphaBlendDrawOrder;
         }

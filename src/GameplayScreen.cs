@@ -560,22 +560,22 @@ namespace ButtonsGame
 
             if (saveData.Difficulty.Equals(DifficultyType.Easy))
             {
-                countDownSeconds = (easyWaitTime - (gameTime.TotalRealTime - buttonPressedTime)).Seconds + 1;
+                countDownSeconds = (easyWaitTime - (gameTime.TotalGameTime - buttonPressedTime)).Seconds + 1;
             }
 
             if (saveData.Difficulty.Equals(DifficultyType.Normal))
             {
-                countDownSeconds = (normalWaitTime - (gameTime.TotalRealTime - buttonPressedTime)).Seconds + 1;
+                countDownSeconds = (normalWaitTime - (gameTime.TotalGameTime - buttonPressedTime)).Seconds + 1;
             }
 
             if (saveData.Difficulty.Equals(DifficultyType.Hero))
             {
-                countDownSeconds = (heroWaitTime - (gameTime.TotalRealTime - buttonPressedTime)).Seconds + 1;
+                countDownSeconds = (heroWaitTime - (gameTime.TotalGameTime - buttonPressedTime)).Seconds + 1;
             }
 
             if (saveData.Difficulty.Equals(DifficultyType.Legend))
             {
-                countDownSeconds = (legendWaitTime - (gameTime.TotalRealTime - buttonPressedTime)).Seconds + 1;
+                countDownSeconds = (legendWaitTime - (gameTime.TotalGameTime - buttonPressedTime)).Seconds + 1;
             }
 
             if (IsActive && (game.storageDeviceManager.Device != null && game.storageDeviceManager.Device.IsConnected))
@@ -583,7 +583,7 @@ namespace ButtonsGame
                 if (!playingGame)
                 {
                     playingGame = true;
-                    buttonPressedTime = gameTime.TotalRealTime;
+                    buttonPressedTime = gameTime.TotalGameTime;
 
                     saveData = SaveLoadManager.LoadGameData(game.storageDeviceManager.Device);
                     gameLives = CalculateStartLives();
@@ -641,13 +641,13 @@ namespace ButtonsGame
                     blendedAnimation.Update(gameTime.ElapsedGameTime, true);
                 }
 
-                if (gameTime.TotalRealTime - buttonPressedTime > buttonPressTimeOut)
+                if (gameTime.TotalGameTime - buttonPressedTime > buttonPressTimeOut)
                 {
                     RemoveButtonTint();
 
                 }
 
-                if (gameTime.TotalRealTime - buttonPressedTime > computersButtonPressTimeOut)
+                if (gameTime.TotalGameTime - buttonPressedTime > computersButtonPressTimeOut)
                 {
                     ResetGuideButton();
 
@@ -671,7 +671,7 @@ namespace ButtonsGame
                     case GameState.ComputersTurn:
                         turn = Resource.ComputersTurn;
 
-                        if (gameTime.TotalRealTime - buttonPressedTime > computersButtonPressTimeOut)
+                        if (gameTime.TotalGameTime - buttonPressedTime > computersButtonPressTimeOut)
                         {
                             blendedAnimation.Play(waitingAvatarAnimations[random.Next(0, maxWaitingAvatarAnimations)]);
 
@@ -729,13 +729,13 @@ namespace ButtonsGame
                             turn = Resource.PlayersTurn;
                         }
 
-                        if (gameTime.TotalRealTime - buttonPressedTime > buttonPressTimeOut)
+                        if (gameTime.TotalGameTime - buttonPressedTime > buttonPressTimeOut)
                         {
                             CheckPlayersButtonPresses = true;
                         }
 
                         //player out of time
-                        if (gameTime.TotalRealTime - buttonPressedTime > easyWaitTime)
+                        if (gameTime.TotalGameTime - buttonPressedTime > easyWaitTime)
                         {
                             if (saveData.Difficulty.Equals(DifficultyType.Easy))
                             {
@@ -743,7 +743,7 @@ namespace ButtonsGame
                             }
                         }
 
-                        if (gameTime.TotalRealTime - buttonPressedTime > normalWaitTime)
+                        if (gameTime.TotalGameTime - buttonPressedTime > normalWaitTime)
                         {
                             if (saveData.Difficulty.Equals(DifficultyType.Normal))
                             {
@@ -751,7 +751,7 @@ namespace ButtonsGame
                             }
                         }
 
-                        if (gameTime.TotalRealTime - buttonPressedTime > heroWaitTime)
+                        if (gameTime.TotalGameTime - buttonPressedTime > heroWaitTime)
                         {
                             if (saveData.Difficulty.Equals(DifficultyType.Hero))
                             {
@@ -759,7 +759,7 @@ namespace ButtonsGame
                             }
                         }
 
-                        if (gameTime.TotalRealTime - buttonPressedTime > legendWaitTime)
+                        if (gameTime.TotalGameTime - buttonPressedTime > legendWaitTime)
                         {
                             if (saveData.Difficulty.Equals(DifficultyType.Legend))
                             {
@@ -800,7 +800,7 @@ namespace ButtonsGame
                 }
 
                 //update button changes
-                if (gameTime.TotalRealTime - explosionTime > explodeSoundWait)
+                if (gameTime.TotalGameTime - explosionTime > explodeSoundWait)
                 {
                     UpdateBackgroundButtons(aButtons);
                     UpdateBackgroundButtons(bButtons);
@@ -1054,7 +1054,7 @@ namespace ButtonsGame
         {
             UpdateButtonGroup(controllerButton, logoButton, buttons, tint);
             
-            buttonPressedTime = gameTime.TotalRealTime;
+            buttonPressedTime = gameTime.TotalGameTime;
             game.soundBank.PlayCue(sound);
 
             //if the computer has finished its list, set give the player a chance
@@ -1072,7 +1072,7 @@ namespace ButtonsGame
             {
                 UpdateButtonGroup(controllerButton, logoButton, buttons, tint);
 
-                buttonPressedTime = gameTime.TotalRealTime;
+                buttonPressedTime = gameTime.TotalGameTime;
                 game.soundBank.PlayCue(sound);
 
                 sequenceIndex++;
@@ -1140,7 +1140,7 @@ namespace ButtonsGame
                 startAvatarWaiting = true;
 
                 computersButtonPressTimeOut = explodeSoundWait;
-                explosionTime = gameTime.TotalRealTime;
+                explosionTime = gameTime.TotalGameTime;
                 sequence.Clear();
 
                 //submit high score
@@ -1178,7 +1178,7 @@ namespace ButtonsGame
             }
 
             blendedAnimation.Play(loseAvatarAnimations[random.Next(0, maxLoseAvatarAnimations)]);
-            buttonPressedTime = gameTime.TotalRealTime;     //reset last button press
+            buttonPressedTime = gameTime.TotalGameTime;     //reset last button press
             sequenceIndex = 0;                              //reset sequence index
 
             showGuideButtonRed = true;
@@ -1190,7 +1190,7 @@ namespace ButtonsGame
             
             gameLives = CalculateStartLives();
             gameLevel = 1;
-            buttonPressedTime = gameTime.TotalRealTime;     //resest last button press
+            buttonPressedTime = gameTime.TotalGameTime;     //resest last button press
             computersButtonPressTimeOut = computerLongWait;
             gameState = GameState.ComputersTurn;
         }
@@ -1429,7 +1429,7 @@ namespace ButtonsGame
 
             if (playingGame)
             {
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
                 //background
                 if (showRightMenuBackdrop)

@@ -119,11 +119,11 @@ namespace ButtonsGame
             // In trial mode the difficulty is left as it is, although the text is still refreshed.
             if(!Microsoft.Xna.Framework.GamerServices.Guide.IsTrialMode)
             {
-                // Adds one to the underlying value. For example, from Legend the result lies past
-                // Legend, so the check below sets Normal and the cycle starts again at Normal.
+                // Adds one to the underlying value. For example, from Easy the result lies past
+                // Easy, so the check below sets Normal and the cycle starts again at Normal.
                 MenuScreen.saveData.Difficulty = (DifficultyType) (MenuScreen.saveData.Difficulty + 1);
 
-                if(MenuScreen.saveData.Difficulty > DifficultyType.Legend)
+                if(MenuScreen.saveData.Difficulty > DifficultyType.Easy)
                 {
                     MenuScreen.saveData.Difficulty = DifficultyType.Normal;
                 }
@@ -149,13 +149,13 @@ namespace ButtonsGame
         }
 
         /// <summary>
-        /// Cycles MyAvatar through CartoonAvatar, then back to MyAvatar.
+        /// Cycles MyAvatar through Random, then back to MyAvatar.
         /// </summary>
         void AvatarMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             MenuScreen.saveData.Avatar = (AvatarType)(MenuScreen.saveData.Avatar + 1);
 
-            if (MenuScreen.saveData.Avatar > AvatarType.CartoonAvatar)
+            if (MenuScreen.saveData.Avatar > AvatarType.Random)
             {
                 MenuScreen.saveData.Avatar = AvatarType.MyAvatar;
             }
@@ -164,15 +164,15 @@ namespace ButtonsGame
         }
 
         /// <summary>
-        /// Cycles Left through Right, then back to Left.
+        /// Cycles Right through Left, then back to Right.
         /// </summary>
         void AvatarPositionMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             MenuScreen.saveData.AvatarPosition = (AvatarPositionType)(MenuScreen.saveData.AvatarPosition + 1);
 
-            if (MenuScreen.saveData.AvatarPosition > AvatarPositionType.Right)
+            if (MenuScreen.saveData.AvatarPosition > AvatarPositionType.Left)
             {
-                MenuScreen.saveData.AvatarPosition = AvatarPositionType.Left;
+                MenuScreen.saveData.AvatarPosition = AvatarPositionType.Right;
             }
 
             SetMenuEntryText();
@@ -182,7 +182,7 @@ namespace ButtonsGame
         {
             MenuScreen.saveData.Music = (MusicType)(MenuScreen.saveData.Music + 1);
 
-            if (MenuScreen.saveData.Music > MusicType.ButtonsMania)
+            if (MenuScreen.saveData.Music > MusicType.None)
             {
                 MenuScreen.saveData.Music = MusicType.Random;
             }
@@ -194,29 +194,29 @@ namespace ButtonsGame
         }
 
         /// <summary>
-        /// Cycles from Off up to High, then back to Off.
+        /// Cycles from Low up to Off, then back to Low.
         /// </summary>
         void ControllerRumbleMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             MenuScreen.saveData.ControllerRumble = (ControllerRumbleType)(MenuScreen.saveData.ControllerRumble + 1);
 
-            if (MenuScreen.saveData.ControllerRumble > ControllerRumbleType.High)
+            if (MenuScreen.saveData.ControllerRumble > ControllerRumbleType.Off)
             {
-                MenuScreen.saveData.ControllerRumble = ControllerRumbleType.Off;
+                MenuScreen.saveData.ControllerRumble = ControllerRumbleType.Low;
             }
 
             SetMenuEntryText();
         }
 
         /// <summary>
-        /// The three colour settings share ColorType and the same range, Random through Gold, but
+        /// The three colour settings share ColorType and the same range, Random through Brown, but
         /// each one cycles independently.
         /// </summary>
         void BGColorMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             MenuScreen.saveData.BackgroundColor = (ColorType)(MenuScreen.saveData.BackgroundColor + 1);
 
-            if (MenuScreen.saveData.BackgroundColor > ColorType.Gold)
+            if (MenuScreen.saveData.BackgroundColor > ColorType.Brown)
             {
                 MenuScreen.saveData.BackgroundColor = ColorType.Random;
             }
@@ -228,7 +228,7 @@ namespace ButtonsGame
         {
             MenuScreen.saveData.BackMeshColor = (ColorType)(MenuScreen.saveData.BackMeshColor + 1);
 
-            if (MenuScreen.saveData.BackMeshColor > ColorType.Gold)
+            if (MenuScreen.saveData.BackMeshColor > ColorType.Brown)
             {
                 MenuScreen.saveData.BackMeshColor = ColorType.Random;
             }
@@ -240,7 +240,7 @@ namespace ButtonsGame
         {
             MenuScreen.saveData.FrontMeshColor = (ColorType)(MenuScreen.saveData.FrontMeshColor + 1);
 
-            if (MenuScreen.saveData.FrontMeshColor > ColorType.Gold)
+            if (MenuScreen.saveData.FrontMeshColor > ColorType.Brown)
             {
                 MenuScreen.saveData.FrontMeshColor = ColorType.Random;
             }
@@ -249,13 +249,13 @@ namespace ButtonsGame
         }
 
         /// <summary>
-        /// Both mesh-type settings cycle from Random through Brick and back to Random.
+        /// Both mesh-type settings cycle from Random through None and back to Random.
         /// </summary>
         void BackMeshTypeMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             MenuScreen.saveData.BackMeshType = (MeshType)(MenuScreen.saveData.BackMeshType + 1);
 
-            if (MenuScreen.saveData.BackMeshType > MeshType.Brick)
+            if (MenuScreen.saveData.BackMeshType > MeshType.None)
             {
                 MenuScreen.saveData.BackMeshType = MeshType.Random;
             }
@@ -267,7 +267,7 @@ namespace ButtonsGame
         {
             MenuScreen.saveData.FrontMeshType = (MeshType)(MenuScreen.saveData.FrontMeshType + 1);
 
-            if (MenuScreen.saveData.FrontMeshType > MeshType.Brick)
+            if (MenuScreen.saveData.FrontMeshType > MeshType.None)
             {
                 MenuScreen.saveData.FrontMeshType = MeshType.Random;
             }

@@ -4,7 +4,7 @@
  * and a fresh random target is picked. getNextColor returns the latest blend.
  */
 using System;
-using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework;
 
 namespace ButtonsGame
 {
