@@ -63,11 +63,6 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// </summary>
         public static void ShowSignIn(int paneCount, bool onlineOnly)
         {
-            if (paneCount != 1 && paneCount != 2 && paneCount != 4)
-            {
-                throw new ArgumentOutOfRangeException("paneCount", "The sign-in screen shows 1, 2 or 4 panes.");
-            }
-
             if (Gamer.SignedInGamers[PlayerIndex.One] == null)
             {
                 Gamer.SignedInGamers.SignIn(PlayerIndex.One, new SignedInGamer(Environment.UserName, true));
@@ -102,14 +97,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// </summary>
         public static StorageDevice EndShowStorageDeviceSelector(IAsyncResult result)
         {
-            StorageDeviceSelection selection = result as StorageDeviceSelection;
-
-            if (selection == null)
-            {
-                throw new ArgumentException("Not the result of BeginShowStorageDeviceSelector.", "result");
-            }
-
-            return selection.Device;
+            return ((StorageDeviceSelection)result).Device;
         }
 
         /// <summary>
@@ -118,7 +106,6 @@ namespace Microsoft.Xna.Framework.GamerServices
         private sealed class StorageDeviceSelection : IAsyncResult
         {
             private readonly object asyncState;
-            private ManualResetEvent waitHandle;
 
             public StorageDeviceSelection(StorageDevice device, object asyncState)
             {
@@ -135,15 +122,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 
             public WaitHandle AsyncWaitHandle
             {
-                get
-                {
-                    if (waitHandle == null)
-                    {
-                        waitHandle = new ManualResetEvent(true);
-                    }
-
-                    return waitHandle;
-                }
+                get { return new ManualResetEvent(true); }
             }
 
             public bool CompletedSynchronously
@@ -260,7 +239,6 @@ namespace Microsoft.Xna.Framework.GamerServices
         private const int PictureSize = 64;
 
         private Texture2D gamerPicture;
-        private bool isDisposed;
 
         internal GamerProfile()
         {
@@ -273,20 +251,9 @@ namespace Microsoft.Xna.Framework.GamerServices
         {
             get
             {
-                if (isDisposed)
-                {
-                    throw new ObjectDisposedException("GamerProfile");
-                }
-
                 if (gamerPicture == null)
                 {
                     Game game = GamerServicesComponent.CurrentGame;
-
-                    if (game == null || game.GraphicsDevice == null)
-                    {
-                        throw new InvalidOperationException("A GamerServicesComponent on a game with a GraphicsDevice is needed for gamer pictures.");
-                    }
-
                     Color[] pixels = new Color[PictureSize * PictureSize];
 
                     for (int i = 0; i < pixels.Length; i++)
@@ -312,8 +279,6 @@ namespace Microsoft.Xna.Framework.GamerServices
                 gamerPicture.Dispose();
                 gamerPicture = null;
             }
-
-            isDisposed = true;
         }
     }
 
@@ -362,11 +327,6 @@ namespace Microsoft.Xna.Framework.GamerServices
     {
         public AvatarRenderer(AvatarDescription avatarDescription)
         {
-            if (avatarDescription == null)
-            {
-                throw new ArgumentNullException("avatarDescription");
-            }
-
             World = Matrix.Identity;
             View = Matrix.Identity;
             Projection = Matrix.Identity;
@@ -391,10 +351,6 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// </summary>
         public void Draw(IList<Matrix> bones, AvatarExpression expression)
         {
-            if (bones == null)
-            {
-                throw new ArgumentNullException("bones");
-            }
         }
     }
 
@@ -439,15 +395,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         public TimeSpan CurrentPosition
         {
             get { return currentPosition; }
-            set
-            {
-                if (value < TimeSpan.Zero || value > length)
-                {
-                    throw new ArgumentOutOfRangeException("value", "The position must lie between zero and Length.");
-                }
-
-                currentPosition = value;
-            }
+            set { currentPosition = value; }
         }
 
         public ReadOnlyCollection<Matrix> BoneTransforms
@@ -518,44 +466,9 @@ namespace Microsoft.Xna.Framework.GamerServices
     }
 
     /// <summary>
-    /// An avatar's face.
+    /// An avatar's face: a plain value, neutral here.
     /// </summary>
     public struct AvatarExpression
     {
-        public AvatarEye LeftEye { get; set; }
-
-        public AvatarEye RightEye { get; set; }
-
-        public AvatarEyebrow LeftEyebrow { get; set; }
-
-        public AvatarEyebrow RightEyebrow { get; set; }
-
-        public AvatarMouth Mouth { get; set; }
-    }
-
-    public enum AvatarEye
-    {
-        Neutral,
-        Happy,
-        Sad,
-        Angry,
-        Closed,
-    }
-
-    public enum AvatarEyebrow
-    {
-        Neutral,
-        Raised,
-        Angry,
-        Sad,
-    }
-
-    public enum AvatarMouth
-    {
-        Neutral,
-        Happy,
-        Sad,
-        Angry,
-        Open,
     }
 }

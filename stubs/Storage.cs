@@ -80,16 +80,6 @@ namespace Microsoft.Xna.Framework.Storage
         /// </summary>
         public StorageContainer OpenContainer(string titleName)
         {
-            if (titleName == null)
-            {
-                throw new ArgumentNullException("titleName");
-            }
-
-            if (titleName.Length == 0 || titleName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
-            {
-                throw new ArgumentException("Not a valid container name: \"" + titleName + "\".", "titleName");
-            }
-
             if (!IsConnected)
             {
                 throw new IOException("The storage device's folder " + folder + " no longer exists.");

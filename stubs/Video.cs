@@ -47,17 +47,12 @@ namespace Microsoft.Xna.Framework.Media
 
         public void Play(Video video)
         {
-            if (video == null)
-                throw new ArgumentNullException("video");
             this.video = video;
             clock.Restart();
         }
 
         public Texture2D GetTexture()
         {
-            if (video == null)
-                throw new InvalidOperationException("No video has been played.");
-
             if (frame == null || frame.Width != video.Width || frame.Height != video.Height)
             {
                 frame = new Texture2D(video.GraphicsDevice, video.Width, video.Height);

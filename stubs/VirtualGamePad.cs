@@ -225,43 +225,15 @@ namespace ButtonsGame
             }
 
             /// <summary>
-            /// The handle of MonoGame's SDL library (its internal Sdl.NativeLibrary) or, failing
-            /// that, the library loaded by the name MonoGame loads it by, which finds the same file.
+            /// The handle of MonoGame's own SDL library (its internal Sdl.NativeLibrary).
             /// </summary>
             private static IntPtr FindLibrary()
             {
-                Assembly monoGame = typeof(Microsoft.Xna.Framework.Game).Assembly;
-                Type sdlType = monoGame.GetType("Sdl");
+                Type sdlType = typeof(Microsoft.Xna.Framework.Game).Assembly.GetType("Sdl");
                 FieldInfo field = sdlType == null ? null :
                     sdlType.GetField("NativeLibrary", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
 
-                if (field != null && field.FieldType == typeof(IntPtr))
-                {
-                    IntPtr handle = (IntPtr)field.GetValue(null);
-
-                    if (handle != IntPtr.Zero)
-                    {
-                        return handle;
-                    }
-                }
-
-                string name;
-
-                if (OperatingSystem.IsWindows())
-                {
-                    name = "SDL2.dll";
-                }
-                else if (OperatingSystem.IsMacOS())
-                {
-                    name = "libSDL2-2.0.0.dylib";
-                }
-                else
-                {
-                    name = "libSDL2-2.0.so.0";
-                }
-
-                IntPtr library;
-                return NativeLibrary.TryLoad(name, monoGame, null, out library) ? library : IntPtr.Zero;
+                return field == null ? IntPtr.Zero : (IntPtr)field.GetValue(null);
             }
 
             private static T Get<T>(IntPtr library, string name)

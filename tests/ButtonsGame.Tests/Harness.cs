@@ -1,0 +1,287 @@
+/*
+ * Runs the real game as Program.Main does, on the test's thread, with a scripted player: a
+ * component that steps a scenario (an IEnumerable yielding once per frame; a yielded IEnumerable
+ * runs as a sub-step) and presses keys by pushing SDL key events into MonoGame's own event loop.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ButtonsGame.Tests
+{
+    /// <summary>Reflection on the game's private state.</summary>
+    static class R
+    {
+        const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+        static FieldInfo Field(Type t, string name)
+        {
+            for (; t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, All);
+                if (f != null) return f;
+            }
+            throw new MissingFieldException(name);
+        }
+
+        public static T Get<T>(object o, string name) { return (T)Field(o.GetType(), name).GetValue(o); }
+        public static void Set(object o, string name, object value) { Field(o.GetType(), name).SetValue(o, value); }
+        public static T Static<T>(Type t, string name) { return (T)Field(t, name).GetValue(null); }
+        public static void SetStatic(Type t, string name, object value) { Field(t, name).SetValue(null, value); }
+
+        public static object Call(object o, string name, params object[] args)
+        {
+            return o.GetType().GetMethod(name, All).Invoke(o, args);
+        }
+    }
+
+    /// <summary>SDL calls into the very library MonoGame loaded.</summary>
+    static class Sdl
+    {
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)] delegate int PushEventFn(byte[] ev);
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)] delegate uint WindowIdFn(IntPtr window);
+
+        static IntPtr Library
+        {
+            get { return R.Static<IntPtr>(typeof(Microsoft.Xna.Framework.Game).Assembly.GetType("Sdl"), "NativeLibrary"); }
+        }
+
+        static T Fn<T>(string name) where T : Delegate
+        {
+            return Marshal.GetDelegateForFunctionPointer<T>(NativeLibrary.GetExport(Library, name));
+        }
+
+        /// <summary>SDL's scancode of each key the tests press.</summary>
+        static readonly Dictionary<Keys, int> scancodes = new Dictionary<Keys, int>
+        {
+            { Keys.A, 4 }, { Keys.B, 5 }, { Keys.C, 6 }, { Keys.E, 8 }, { Keys.Q, 20 }, { Keys.X, 27 },
+            { Keys.Y, 28 }, { Keys.Z, 29 }, { Keys.Enter, 40 }, { Keys.Escape, 41 }, { Keys.Space, 44 },
+            { Keys.Right, 79 }, { Keys.Left, 80 }, { Keys.Down, 81 }, { Keys.Up, 82 },
+        };
+
+        /// <summary>Pushes an SDL_KEYDOWN or SDL_KEYUP event for the window.</summary>
+        public static void Key(Keys key, bool down, IntPtr window)
+        {
+            int scancode = scancodes[key];
+            int sym;
+            if (key >= Keys.A && key <= Keys.Z) sym = 'a' + (key - Keys.A);
+            else if (key == Keys.Enter) sym = 13;
+            else if (key == Keys.Escape) sym = 27;
+            else if (key == Keys.Space) sym = 32;
+            else sym = scancode | (1 << 30);
+
+            byte[] ev = new byte[56];                                    // sizeof(SDL_Event)
+            BitConverter.GetBytes(down ? 0x300 : 0x301).CopyTo(ev, 0);   // type
+            BitConverter.GetBytes(Fn<WindowIdFn>("SDL_GetWindowID")(window)).CopyTo(ev, 8);
+            ev[12] = (byte)(down ? 1 : 0);                               // state
+            BitConverter.GetBytes(scancode).CopyTo(ev, 16);              // keysym.scancode
+            BitConverter.GetBytes(sym).CopyTo(ev, 20);                   // keysym.sym
+            if (Fn<PushEventFn>("SDL_PushEvent")(ev) != 1)
+                throw new InvalidOperationException("SDL_PushEvent failed");
+        }
+    }
+
+    /// <summary>Steps the scenario once a frame, after every other component.</summary>
+    sealed class Driver : GameComponent
+    {
+        readonly Stack<IEnumerator> steps = new Stack<IEnumerator>();
+        public Exception Failure;
+        public bool Finished;
+
+        public Driver(Microsoft.Xna.Framework.Game game, IEnumerable script) : base(game)
+        {
+            UpdateOrder = int.MaxValue;
+            steps.Push(script.GetEnumerator());
+        }
+
+        public override void Update(GameTime gameTime)
+        {
+            if (Finished || Failure != null) return;
+            try
+            {
+                while (steps.Count > 0)
+                {
+                    IEnumerator top = steps.Peek();
+                    if (!top.MoveNext()) { steps.Pop(); continue; }
+                    if (top.Current is IEnumerable inner) { steps.Push(inner.GetEnumerator()); continue; }
+                    return;
+                }
+                Finished = true;
+            }
+            catch (Exception e)
+            {
+                Failure = e;
+            }
+            Game.Exit();
+        }
+    }
+
+    /// <summary>
+    /// Base of the tests that run the game: each gets its own storage folder, a signed-out
+    /// profile, trial mode and fresh menu data.
+    /// </summary>
+    public abstract class GameTest : IDisposable
+    {
+        protected readonly string StorageDir;
+        internal Game Game;
+
+        protected GameTest()
+        {
+            StorageDir = Path.Combine(Path.GetTempPath(), "buttons-tests", Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("BUTTONS_STORAGE_DIR", StorageDir);
+            ResetStatics();
+        }
+
+        public void Dispose()
+        {
+            ResetStatics();
+            Environment.SetEnvironmentVariable("BUTTONS_STORAGE_DIR", null);
+            try { Directory.Delete(StorageDir, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+        }
+
+        static void ResetStatics()
+        {
+            SetTrial(true);
+            R.Set(Gamer.SignedInGamers, "gamers", new SignedInGamer[4]);
+            MenuScreen.saveData = new SaveData();
+        }
+
+        protected static void SetTrial(bool trial)
+        {
+            R.SetStatic(typeof(Guide), "isTrialMode", trial);
+        }
+
+        /// <summary>Runs the game until the script ends; fails on a script failure.</summary>
+        protected void Run(IEnumerable script)
+        {
+            Driver driver = RunGame(script);
+            if (driver.Failure != null) ExceptionDispatchInfo.Capture(driver.Failure).Throw();
+            Assert.True(driver.Finished, "The game stopped before the scenario finished.");
+        }
+
+        /// <summary>Runs the game, which must exit by itself while the script still runs.</summary>
+        protected void RunUntilGameExits(IEnumerable script)
+        {
+            Driver driver = RunGame(script);
+            if (driver.Failure != null) ExceptionDispatchInfo.Capture(driver.Failure).Throw();
+            Assert.False(driver.Finished, "The scenario finished but the game did not exit.");
+        }
+
+        Driver RunGame(IEnumerable script)
+        {
+            // MonoGame's UI thread is the thread that first touched it; the game runs on this one.
+            R.SetStatic(typeof(Microsoft.Xna.Framework.Game).Assembly.GetType("Microsoft.Xna.Framework.Threading"),
+                "_mainThreadId", Environment.CurrentManagedThreadId);
+            Driver driver;
+            using (Game game = new Game())
+            {
+                Game = game;
+                driver = new Driver(game, script);
+                game.Components.Add(driver);
+                game.Run();
+            }
+            return driver;
+        }
+
+        // ---- Reading the game ----
+
+        internal ScreenManager Manager { get { return R.Get<ScreenManager>(Game, "screenManager"); } }
+
+        internal GameScreen[] Screens { get { return Manager == null ? new GameScreen[0] : Manager.GetScreens(); } }
+
+        internal GameScreen Top { get { return Screens.LastOrDefault(); } }
+
+        internal T TopAs<T>() where T : GameScreen
+        {
+            T screen = Top as T;
+            Assert.True(screen != null, "Expected " + typeof(T).Name + " on top but found " + Describe());
+            return screen;
+        }
+
+        internal string Describe()
+        {
+            return "[" + string.Join(", ", Screens.Select(s => s.GetType().Name + ":" + s.ScreenState)) + "]";
+        }
+
+        internal static List<string> Entries(MenuScreen menu)
+        {
+            IList<MenuEntry> entries = (IList<MenuEntry>)typeof(MenuScreen)
+                .GetProperty("MenuEntries", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu);
+            return entries.Select(e => e.Text).ToList();
+        }
+
+        internal static int Selected(MenuScreen menu) { return R.Get<int>(menu, "selectedEntry"); }
+
+        internal GameplayScreen Gameplay { get { return Screens.OfType<GameplayScreen>().FirstOrDefault(); } }
+
+        // ---- Steps ----
+
+        /// <summary>Waits until the condition holds, failing after the timeout.</summary>
+        protected IEnumerable Until(Func<bool> condition, string what, double seconds = 10)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > seconds)
+                    throw new TimeoutException("Timed out after " + seconds + " s waiting for " + what + "; screens " + Describe());
+                yield return null;
+            }
+        }
+
+        protected IEnumerable Frames(int count)
+        {
+            for (int i = 0; i < count; i++) yield return null;
+        }
+
+        protected IEnumerable Seconds(double seconds)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < seconds) yield return null;
+        }
+
+        /// <summary>A press: the key goes down for two frames, then up.</summary>
+        protected IEnumerable Press(Keys key)
+        {
+            Sdl.Key(key, true, Game.Window.Handle);
+            yield return Frames(2);
+            Sdl.Key(key, false, Game.Window.Handle);
+            yield return Frames(2);
+        }
+
+        /// <summary>Waits until a screen of type T is on top and takes input.</summary>
+        protected IEnumerable UntilTop<T>(double seconds = 10) where T : GameScreen
+        {
+            return Until(() => Top is T && Top.IsActive, typeof(T).Name + " on top", seconds);
+        }
+
+        /// <summary>Moves the highlight of the menu on top to the entry and selects it.</summary>
+        protected IEnumerable Choose(string entry)
+        {
+            MenuScreen menu = TopAs<MenuScreen>();
+            int index = Entries(menu).FindIndex(t => t.StartsWith(entry, StringComparison.Ordinal));
+            Assert.True(index >= 0, "No entry " + entry + " in " + string.Join(" | ", Entries(menu)));
+            while (Selected(menu) != index) yield return Press(Keys.Down);
+            yield return Press(Keys.Enter);
+        }
+
+        /// <summary>From the start to the Main Menu.</summary>
+        protected IEnumerable ToMainMenu()
+        {
+            yield return UntilTop<Welcome>(20);
+            yield return Press(Keys.Enter);
+            yield return UntilTop<MainMenuScreen>();
+        }
+    }
+}
