@@ -99,18 +99,23 @@ namespace ButtonsGame.Tests
         readonly Stack<IEnumerator> steps = new Stack<IEnumerator>();
         public Exception Failure;
         public bool Finished;
+        public TimeSpan Now;
+        readonly Action watch;
 
-        public Driver(Microsoft.Xna.Framework.Game game, IEnumerable script) : base(game)
+        public Driver(Microsoft.Xna.Framework.Game game, IEnumerable script, Action watch) : base(game)
         {
             UpdateOrder = int.MaxValue;
+            this.watch = watch;
             steps.Push(script.GetEnumerator());
         }
 
         public override void Update(GameTime gameTime)
         {
             if (Finished || Failure != null) return;
+            Now = gameTime.TotalGameTime;
             try
             {
+                watch();
                 while (steps.Count > 0)
                 {
                     IEnumerator top = steps.Peek();
@@ -136,6 +141,10 @@ namespace ButtonsGame.Tests
     {
         protected readonly string StorageDir;
         internal Game Game;
+        Driver driver;
+
+        /// <summary>The game time of the frame being run.</summary>
+        protected TimeSpan Now { get { return driver.Now; } }
 
         protected GameTest()
         {
@@ -184,14 +193,23 @@ namespace ButtonsGame.Tests
             // MonoGame's UI thread is the thread that first touched it; the game runs on this one.
             R.SetStatic(typeof(Microsoft.Xna.Framework.Game).Assembly.GetType("Microsoft.Xna.Framework.Threading"),
                 "_mainThreadId", Environment.CurrentManagedThreadId);
-            Driver driver;
+            List<IGameComponent> removed = new List<IGameComponent>();
+            TopHistory.Clear();
             using (Game game = new Game())
             {
                 Game = game;
-                driver = new Driver(game, script);
+                driver = new Driver(game, script, Watch);
                 game.Components.Add(driver);
+                game.Components.ComponentRemoved += (sender, e) => removed.Add(e.GameComponent);
                 game.Run();
             }
+            // The game takes components out of Components without disposing them (Game.UnloadContent,
+            // GameplayScreen.UnloadContent), so their finalizers would run their UnloadContent on
+            // the finalizer thread long after this game has gone.
+            foreach (IGameComponent component in removed) GC.SuppressFinalize(component);
+            // MonoGame deletes a disposed GL context on the next frame of whatever game runs next,
+            // after SDL has closed the display it belonged to; the display's end freed it already.
+            R.Static<System.Collections.IList>(typeof(Microsoft.Xna.Framework.Graphics.GraphicsDevice), "_disposeContexts").Clear();
             return driver;
         }
 
@@ -212,7 +230,18 @@ namespace ButtonsGame.Tests
 
         internal string Describe()
         {
-            return "[" + string.Join(", ", Screens.Select(s => s.GetType().Name + ":" + s.ScreenState)) + "]";
+            return "[" + string.Join(", ", Screens.Select(s => s.GetType().Name + ":" + s.ScreenState)) + "]"
+                + " after " + string.Join(" > ", TopHistory.Select(t => t.Name));
+        }
+
+        /// <summary>The screens that were on top, in turn, since the game started.</summary>
+        internal readonly List<Type> TopHistory = new List<Type>();
+
+        void Watch()
+        {
+            GameScreen top = Top;
+            if (top != null && (TopHistory.Count == 0 || TopHistory[TopHistory.Count - 1] != top.GetType()))
+                TopHistory.Add(top.GetType());
         }
 
         internal static List<string> Entries(MenuScreen menu)
@@ -251,13 +280,18 @@ namespace ButtonsGame.Tests
             while (clock.Elapsed.TotalSeconds < seconds) yield return null;
         }
 
-        /// <summary>A press: the key goes down for two frames, then up.</summary>
+        /// <summary>
+        /// A press: the key goes down until the game has seen it for a frame, then up again. (One
+        /// tick of the game may run several updates, so the wait is on what the game reads.)
+        /// </summary>
         protected IEnumerable Press(Keys key)
         {
             Sdl.Key(key, true, Game.Window.Handle);
-            yield return Frames(2);
+            yield return Until(() => Keyboard.GetState().IsKeyDown(key), key + " down", 5);
+            yield return null;
             Sdl.Key(key, false, Game.Window.Handle);
-            yield return Frames(2);
+            yield return Until(() => Keyboard.GetState().IsKeyUp(key), key + " up", 5);
+            yield return null;
         }
 
         /// <summary>Waits until a screen of type T is on top and takes input.</summary>
@@ -280,6 +314,82 @@ namespace ButtonsGame.Tests
         protected IEnumerable ToMainMenu()
         {
             yield return UntilTop<Welcome>(20);
+            yield return Press(Keys.Enter);
+            yield return UntilTop<MainMenuScreen>();
+        }
+
+        // ---- Storage ----
+
+        /// <summary>Writes the save file before the game starts, as an earlier session would have.</summary>
+        protected static void Seed(SaveData data)
+        {
+            SaveLoadManager.SaveGameData(data, Microsoft.Xna.Framework.Storage.StorageDevice.Open());
+        }
+
+        /// <summary>What the save file holds.</summary>
+        protected static SaveData Saved()
+        {
+            return SaveLoadManager.LoadGameData(Microsoft.Xna.Framework.Storage.StorageDevice.Open());
+        }
+
+        // ---- Gameplay ----
+
+        internal string State { get { return R.Get<object>(Gameplay, "gameState").ToString(); } }
+        internal int Level { get { return R.Get<int>(Gameplay, "gameLevel"); } }
+        internal int Lives { get { return R.Get<int>(Gameplay, "gameLives"); } }
+        internal SaveData PlayData { get { return R.Get<SaveData>(Gameplay, "saveData"); } }
+        internal List<string> Sequence { get { return R.Get<List<GameObject>>(Gameplay, "sequence").Select(b => b.type).ToList(); } }
+
+        /// <summary>The pad button each sequence button is answered with, through the virtual pad.</summary>
+        internal static Keys KeyOf(string button)
+        {
+            return (Keys)Enum.Parse(typeof(Keys), button);
+        }
+
+        /// <summary>Main Menu, Play Game, until the game is being played.</summary>
+        protected IEnumerable ToGameplay()
+        {
+            yield return ToMainMenu();
+            yield return Choose(Resource.PlayGame);
+            yield return Until(() => Gameplay != null && R.Get<bool>(Gameplay, "playingGame"), "the game to be played", 20);
+        }
+
+        protected IEnumerable UntilPlayersTurn(double seconds = 10)
+        {
+            return Until(() => State == "PlayersTurn", "the player's turn", seconds);
+        }
+
+        /// <summary>Repeats the computer's whole sequence once it is the player's turn.</summary>
+        protected IEnumerable PlayLevel()
+        {
+            yield return UntilPlayersTurn();
+            int level = Level;
+            foreach (string button in Sequence)
+                yield return Answer(KeyOf(button));
+            Assert.Equal(level + 1, Level);
+        }
+
+        /// <summary>A button pressed in the player's turn (taken 0.1 s after the last press).</summary>
+        protected IEnumerable Answer(Keys key)
+        {
+            yield return Seconds(0.15);
+            yield return Press(key);
+        }
+
+        /// <summary>A wrong button for the one the player must press next.</summary>
+        protected Keys WrongKey()
+        {
+            string right = Sequence[R.Get<int>(Gameplay, "sequenceIndex")];
+            return new[] { Keys.A, Keys.B, Keys.X, Keys.Y }.First(k => k.ToString() != right);
+        }
+
+        /// <summary>Pause, Quit Game, confirm: back to the Main Menu.</summary>
+        protected IEnumerable QuitToMainMenu()
+        {
+            yield return Press(Keys.Escape);
+            yield return UntilTop<PauseMenuScreen>();
+            yield return Choose(Resource.QuitGame);
+            yield return UntilTop<MessageBoxScreen>();
             yield return Press(Keys.Enter);
             yield return UntilTop<MainMenuScreen>();
         }
