@@ -195,6 +195,7 @@ namespace ButtonsGame.Tests
                 "_mainThreadId", Environment.CurrentManagedThreadId);
             List<IGameComponent> removed = new List<IGameComponent>();
             TopHistory.Clear();
+            SeenScreens.Clear();
             using (Game game = new Game())
             {
                 Game = game;
@@ -237,8 +238,12 @@ namespace ButtonsGame.Tests
         /// <summary>The screens that were on top, in turn, since the game started.</summary>
         internal readonly List<Type> TopHistory = new List<Type>();
 
+        /// <summary>Every screen the game has held since it started.</summary>
+        internal readonly List<GameScreen> SeenScreens = new List<GameScreen>();
+
         void Watch()
         {
+            SeenScreens.AddRange(Screens.Except(SeenScreens));
             GameScreen top = Top;
             if (top != null && (TopHistory.Count == 0 || TopHistory[TopHistory.Count - 1] != top.GetType()))
                 TopHistory.Add(top.GetType());
@@ -304,7 +309,9 @@ namespace ButtonsGame.Tests
         protected IEnumerable Choose(string entry)
         {
             MenuScreen menu = TopAs<MenuScreen>();
-            int index = Entries(menu).FindIndex(t => t.StartsWith(entry, StringComparison.Ordinal));
+            List<string> texts = Entries(menu);
+            int index = texts.IndexOf(entry);
+            if (index < 0) index = texts.FindIndex(t => t.StartsWith(entry, StringComparison.Ordinal));
             Assert.True(index >= 0, "No entry " + entry + " in " + string.Join(" | ", Entries(menu)));
             while (Selected(menu) != index) yield return Press(Keys.Down);
             yield return Press(Keys.Enter);
