@@ -241,8 +241,12 @@ namespace ButtonsGame.Tests
         /// <summary>Every screen the game has held since it started.</summary>
         internal readonly List<GameScreen> SeenScreens = new List<GameScreen>();
 
+        /// <summary>Run at the end of every frame, before the scenario's step.</summary>
+        protected Action EachFrame;
+
         void Watch()
         {
+            EachFrame?.Invoke();
             SeenScreens.AddRange(Screens.Except(SeenScreens));
             GameScreen top = Top;
             if (top != null && (TopHistory.Count == 0 || TopHistory[TopHistory.Count - 1] != top.GetType()))

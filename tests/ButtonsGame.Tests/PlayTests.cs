@@ -65,6 +65,10 @@ namespace ButtonsGame.Tests
                 Assert.Equal("GameOver", State);
                 Assert.Empty(Sequence);
                 Assert.Equal(Resource.PlayAgain, R.Get<string>(Gameplay, "turn"));
+                Highscore[] places = new Highscore[100];
+                Assert.Equal(1, HighscoreComponent.Global.GetHighscores(places));
+                Assert.Equal(1, places[0].Score);
+                Assert.Contains(DifficultyType.Normal.ToString(), places[0].Message);
 
                 yield return Seconds(0.5);
                 yield return Press(Keys.A);

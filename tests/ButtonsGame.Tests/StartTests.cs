@@ -45,6 +45,12 @@ namespace ButtonsGame.Tests
                 Assert.Contains(Game.musicPlayer, Game.Components);
                 Assert.True(R.Get<Cue>(Game.musicPlayer, "music").IsPlaying);
                 yield return Until(() => Game.hsc != null, "the high scores to load from the device");
+                // The highlight wraps both ways.
+                MenuScreen menu = (MenuScreen)Top;
+                yield return Press(Keys.Up);
+                Assert.Equal(Entries(menu).Count - 1, Selected(menu));
+                yield return Press(Keys.Down);
+                Assert.Equal(0, Selected(menu));
                 Assert.Equal(new[] { typeof(BackgroundScreen), typeof(Welcome), typeof(MainMenuScreen) },
                     Screens.Select(s => s.GetType()));
             }
@@ -79,9 +85,12 @@ namespace ButtonsGame.Tests
             IEnumerable Script()
             {
                 yield return ToMainMenu();
-                Cue music = R.Get<Cue>(Game.musicPlayer, "music");
+                // The placeholder tracks are short and start again: keep the one playing last.
+                Cue music = null;
+                EachFrame = () => music = R.Get<Cue>(Game.musicPlayer, "music") ?? music;
                 yield return Choose(Resource.Exit);
                 yield return UntilTop<Welcome>();
+                Assert.Null(R.Get<Cue>(Game.musicPlayer, "music"));
                 Assert.True(music.IsStopped);
                 Assert.DoesNotContain(Game.musicPlayer, Game.Components);
                 Assert.DoesNotContain(Game.storageDeviceManager, Game.Components);
