@@ -196,21 +196,32 @@ namespace ButtonsGame.Tests
             List<IGameComponent> removed = new List<IGameComponent>();
             TopHistory.Clear();
             SeenScreens.Clear();
-            using (Game game = new Game())
+            // A game that stops running frames would hang the whole run: end it with a message.
+            using (new System.Threading.Timer(_ => Environment.FailFast("The game hung: " + GetType().Name + " " + Describe()),
+                null, TimeSpan.FromMinutes(3), System.Threading.Timeout.InfiniteTimeSpan))
             {
-                Game = game;
-                driver = new Driver(game, script, Watch);
-                game.Components.Add(driver);
-                game.Components.ComponentRemoved += (sender, e) => removed.Add(e.GameComponent);
-                game.Run();
+                try
+                {
+                    using (Game game = new Game())
+                    {
+                        Game = game;
+                        driver = new Driver(game, script, Watch);
+                        game.Components.Add(driver);
+                        game.Components.ComponentRemoved += (sender, e) => removed.Add(e.GameComponent);
+                        game.Run();
+                    }
+                }
+                finally
+                {
+                    // The game takes components out of Components without disposing them
+                    // (Game.UnloadContent, GameplayScreen.UnloadContent), so their finalizers would
+                    // run their UnloadContent on the finalizer thread after this game has gone.
+                    foreach (IGameComponent component in removed) GC.SuppressFinalize(component);
+                    // MonoGame deletes a disposed GL context in the next frame of whatever game
+                    // runs next, after SDL has closed its display (which freed it already).
+                    R.Static<IList>(typeof(Microsoft.Xna.Framework.Graphics.GraphicsDevice), "_disposeContexts").Clear();
+                }
             }
-            // The game takes components out of Components without disposing them (Game.UnloadContent,
-            // GameplayScreen.UnloadContent), so their finalizers would run their UnloadContent on
-            // the finalizer thread long after this game has gone.
-            foreach (IGameComponent component in removed) GC.SuppressFinalize(component);
-            // MonoGame deletes a disposed GL context on the next frame of whatever game runs next,
-            // after SDL has closed the display it belonged to; the display's end freed it already.
-            R.Static<System.Collections.IList>(typeof(Microsoft.Xna.Framework.Graphics.GraphicsDevice), "_disposeContexts").Clear();
             return driver;
         }
 
@@ -283,12 +294,6 @@ namespace ButtonsGame.Tests
             for (int i = 0; i < count; i++) yield return null;
         }
 
-        protected IEnumerable Seconds(double seconds)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (clock.Elapsed.TotalSeconds < seconds) yield return null;
-        }
-
         /// <summary>
         /// A press: the key goes down until the game has seen it for a frame, then up again. (One
         /// tick of the game may run several updates, so the wait is on what the game reads.)
@@ -317,7 +322,11 @@ namespace ButtonsGame.Tests
             int index = texts.IndexOf(entry);
             if (index < 0) index = texts.FindIndex(t => t.StartsWith(entry, StringComparison.Ordinal));
             Assert.True(index >= 0, "No entry " + entry + " in " + string.Join(" | ", Entries(menu)));
-            while (Selected(menu) != index) yield return Press(Keys.Down);
+            for (int presses = 0; Selected(menu) != index; presses++)
+            {
+                Assert.True(presses < 2 * texts.Count, "The highlight does not reach " + entry + "; screens " + Describe());
+                yield return Press(Keys.Down);
+            }
             yield return Press(Keys.Enter);
         }
 
@@ -380,10 +389,10 @@ namespace ButtonsGame.Tests
             Assert.Equal(level + 1, Level);
         }
 
-        /// <summary>A button pressed in the player's turn (taken 0.1 s after the last press).</summary>
+        /// <summary>A button pressed in the player's turn, which takes one 0.1 s after the last press.</summary>
         protected IEnumerable Answer(Keys key)
         {
-            yield return Seconds(0.15);
+            yield return Until(() => Now - R.Get<TimeSpan>(Gameplay, "buttonPressedTime") > TimeSpan.FromSeconds(0.12), "a press to be taken");
             yield return Press(key);
         }
 

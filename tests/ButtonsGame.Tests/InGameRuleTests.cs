@@ -55,25 +55,31 @@ namespace ButtonsGame.Tests
                 Func<Cue> music = () => R.Get<Cue>(player, "music");
                 string[] tracks = Enumerable.Range(1, 5).Select(n => "musicTrack" + n).ToArray();
 
+                // (Cues of one track share its sound, so a stopped cue is checked only while no
+                // other cue plays its track.)
                 player.ChangeMusic(MusicType.Track3);
                 Cue third = music();
                 Assert.Equal("musicTrack3", third.Name);
                 Assert.True(third.IsPlaying);
 
-                player.ChangeMusic(MusicType.Random);
-                Assert.True(third.IsStopped);
-                Assert.Contains(music().Name, tracks);
-                Assert.True(music().IsPlaying);
-
-                player.ChangeMusic(MusicType.None);
-                Assert.Null(music());
-
                 player.ChangeMusic(MusicType.Track2);
+                Assert.True(third.IsStopped);
                 Cue second = music();
+                Assert.Equal("musicTrack2", second.Name);
+                Assert.True(second.IsPlaying);
+
                 second.Stop(AudioStopOptions.Immediate);
                 player.Update(new GameTime());
                 Assert.NotSame(second, music());
                 Assert.Equal("musicTrack2", music().Name);
+                Assert.True(music().IsPlaying);
+
+                player.ChangeMusic(MusicType.None);
+                Assert.True(second.IsStopped);
+                Assert.Null(music());
+
+                player.ChangeMusic(MusicType.Random);
+                Assert.Contains(music().Name, tracks);
                 Assert.True(music().IsPlaying);
 
                 Cue last = music();

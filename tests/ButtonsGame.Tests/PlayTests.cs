@@ -70,7 +70,6 @@ namespace ButtonsGame.Tests
                 Assert.Equal(1, places[0].Score);
                 Assert.Contains(DifficultyType.Normal.ToString(), places[0].Message);
 
-                yield return Seconds(0.5);
                 yield return Press(Keys.A);
                 Assert.Equal("ComputersTurn", State);
                 Assert.Equal(3, Lives);

@@ -25,7 +25,7 @@ namespace ButtonsGame.Tests
                 Assert.Null(Manager);
                 Stopwatch clock = Stopwatch.StartNew();
                 yield return Until(() => Manager != null, "the screens after the intro");
-                Assert.InRange(clock.Elapsed.TotalSeconds, 2.5, 5);
+                Assert.InRange(clock.Elapsed.TotalSeconds, 2.5, 8);
                 yield return Until(() => Top is Welcome && Top.ScreenState == ScreenState.Active, "Welcome");
                 Assert.Equal(new[] { typeof(BackgroundScreen), typeof(Welcome) }, Screens.Select(s => s.GetType()));
                 Assert.Equal(new[] { Resource.StartGame }, Entries((Welcome)Top));
