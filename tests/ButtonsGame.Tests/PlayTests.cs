@@ -117,6 +117,29 @@ namespace ButtonsGame.Tests
         }
 
         [Fact]
+        public void Pause_StopsTheTurnClock()
+        {
+            Run(Script());
+
+            IEnumerable Script()
+            {
+                yield return ToGameplay();
+                yield return UntilPlayersTurn();
+                yield return Press(Keys.Escape);
+                yield return UntilTop<PauseMenuScreen>();
+                // Paused for longer than the 6 s a turn allows on Normal.
+                TimeSpan paused = Now;
+                yield return Until(() => Now - paused > TimeSpan.FromSeconds(6.5), "the pause to last", 10);
+                yield return Choose(Resource.ResumeGame);
+                yield return Until(() => Top is GameplayScreen && Top.IsActive, "play to resume");
+                yield return Frames(3);
+                Assert.Equal("PlayersTurn", State);
+                Assert.Equal(3, Lives);
+                yield return PlayLevel();
+            }
+        }
+
+        [Fact]
         public void Controls_DPadPanelsAndAvatarSide_Bumpers_Sticks()
         {
             Seed(new SaveData { FrontMeshType = MeshType.Type3, BackMeshType = MeshType.Type3 });
