@@ -356,6 +356,9 @@ namespace ButtonsGame
             game.Components.Remove(gameplayScreenBackMesh);
             game.Components.Remove(gameplayScreenFrontMesh);
             game.Components.Remove(gameplayScreenButtons);
+            // MonoGame's finalizer runs a component's UnloadContent, XNA's did not: the meshes would unload Game.Content.
+            GC.SuppressFinalize(gameplayScreenBackMesh);
+            GC.SuppressFinalize(gameplayScreenFrontMesh);
 
             gamerProfile.Dispose();
         }

@@ -193,7 +193,7 @@ namespace ButtonsGame.Tests
             // MonoGame's UI thread is the thread that first touched it; the game runs on this one.
             R.SetStatic(typeof(Microsoft.Xna.Framework.Game).Assembly.GetType("Microsoft.Xna.Framework.Threading"),
                 "_mainThreadId", Environment.CurrentManagedThreadId);
-            List<IGameComponent> removed = new List<IGameComponent>();
+            List<WeakReference> removed = new List<WeakReference>();
             TopHistory.Clear();
             SeenScreens.Clear();
             // A game that stops running frames would hang the whole run: end it with a message.
@@ -207,7 +207,7 @@ namespace ButtonsGame.Tests
                         Game = game;
                         driver = new Driver(game, script, Watch);
                         game.Components.Add(driver);
-                        game.Components.ComponentRemoved += (sender, e) => removed.Add(e.GameComponent);
+                        game.Components.ComponentRemoved += (sender, e) => removed.Add(new WeakReference(e.GameComponent, true));
                         game.Run();
                     }
                 }
@@ -216,7 +216,7 @@ namespace ButtonsGame.Tests
                     // The game takes components out of Components without disposing them
                     // (Game.UnloadContent, GameplayScreen.UnloadContent), so their finalizers would
                     // run their UnloadContent on the finalizer thread after this game has gone.
-                    foreach (IGameComponent component in removed) GC.SuppressFinalize(component);
+                    foreach (WeakReference component in removed) if (component.Target != null) GC.SuppressFinalize(component.Target);
                     // MonoGame deletes a disposed GL context in the next frame of whatever game
                     // runs next, after SDL has closed its display (which freed it already).
                     R.Static<IList>(typeof(Microsoft.Xna.Framework.Graphics.GraphicsDevice), "_disposeContexts").Clear();

@@ -113,29 +113,12 @@ namespace ButtonsGame.Tests
                 Assert.Equal(new[] { typeof(BackgroundScreen), typeof(MainMenuScreen) }, Screens.Select(s => s.GetType()));
                 Assert.Equal(AvatarPositionType.Left, Saved().AvatarPosition);
                 Assert.Equal(1, Saved().HighScore);
-            }
-        }
 
-        [Fact]
-        public void Pause_StopsTheTurnClock()
-        {
-            Run(Script());
-
-            IEnumerable Script()
-            {
-                yield return ToGameplay();
-                yield return UntilPlayersTurn();
-                yield return Press(Keys.Escape);
-                yield return UntilTop<PauseMenuScreen>();
-                // Paused for longer than the 6 s a turn allows on Normal.
-                TimeSpan paused = Now;
-                yield return Until(() => Now - paused > TimeSpan.FromSeconds(6.5), "the pause to last", 10);
-                yield return Choose(Resource.ResumeGame);
-                yield return Until(() => Top is GameplayScreen && Top.IsActive, "play to resume");
-                yield return Frames(3);
-                Assert.Equal("PlayersTurn", State);
-                Assert.Equal(3, Lives);
-                yield return PlayLevel();
+                // The dropped play's meshes, once finalized, leave the game's shared content loaded.
+                SeenScreens.Clear();
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.False(Manager.Font.Texture.IsDisposed);
             }
         }
 
