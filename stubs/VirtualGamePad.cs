@@ -79,14 +79,6 @@ namespace ButtonsGame
             }
         }
 
-        /// <summary>
-        /// True while the virtual controller is attached.
-        /// </summary>
-        public bool IsAttached
-        {
-            get { return joystick != IntPtr.Zero; }
-        }
-
         public override void Update(GameTime gameTime)
         {
             Press(Keyboard.GetState());
