@@ -38,7 +38,7 @@ namespace ButtonsGame
         /// </summary>
         private TimeSpan challengeCompleteWaitTime = new TimeSpan();
         /// <summary>
-        /// Real time at which the current banner started.
+        /// Game time at which the current banner started.
         /// </summary>
         private TimeSpan challengeCompleteTime = new TimeSpan();
         private Viewport viewport;
@@ -219,7 +219,6 @@ namespace ButtonsGame
                 game.soundBank.PlayCue("challengeChime");
             }
 
-            // Real time is used, so a paused or slowed game does not stretch the banner.
             if (gameTime.TotalGameTime - challengeCompleteTime < challengeCompleteWaitTime)
             {
 

@@ -121,7 +121,7 @@ namespace ButtonsGame
                 Rectangle fullScreen = new Rectangle(0, 0, ScreenManager.GraphicsDevice.Viewport.Width, ScreenManager.GraphicsDevice.Viewport.Height);
                 // The alpha follows TransitionAlpha, so the text fades in over the 0.5 second
                 // TransitionOnTime.
-                Color color = new Color(255, 255, 255, (int)TransitionAlpha);
+                Color color = Color.White * (TransitionAlpha / 255f);
 
                 spriteBatch.Begin();
                 spriteBatch.Draw(backgroundTexture, fullScreen, Color.White);

@@ -97,7 +97,7 @@ namespace ButtonsGame
             float scale = 1 + pulsate * 0.05f * selectionFade;
 
             // Uses the screen's transition alpha so the entry fades in and out with its screen.
-            color = new Color(color.R, color.G, color.B, screen.TransitionAlpha);
+            color = color * (screen.TransitionAlpha / 255f);
 
             ScreenManager screenManager = screen.ScreenManager;
             SpriteBatch spriteBatch = screenManager.SpriteBatch;

@@ -153,7 +153,7 @@ namespace ButtonsGame
             // Centring the origin makes titlePosition the middle of the title, also at the 1.25
             // scale.
             Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
-            Color titleColor = new Color(192, 192, 192, (int)TransitionAlpha);
+            Color titleColor = new Color(192, 192, 192) * (TransitionAlpha / 255f);
             float titleScale = 1.25f;
 
             // The title rises by up to 100 pixels as the transition progresses, in either

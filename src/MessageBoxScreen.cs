@@ -1,7 +1,7 @@
 /*
  * A popup that asks the player a question. It shows its message centred over the darkened screens
- * below; select raises Accepted and cancel raises Cancelled, each with the index of the player who
- * answered, and either answer closes it.
+ * below; select raises Accepted with the index of the player who answered, and either select or
+ * cancel closes it.
  */
 using System;
 using Microsoft.Xna.Framework;
@@ -20,7 +20,6 @@ namespace ButtonsGame
         #region Events
 
         public event EventHandler<PlayerIndexEventArgs> Accepted;
-        public event EventHandler<PlayerIndexEventArgs> Cancelled;
 
         #endregion
 
@@ -53,9 +52,6 @@ namespace ButtonsGame
             }
             else if (input.IsMenuCancel(ControllingPlayer, out playerIndex))
             {
-                if (Cancelled != null)
-                    Cancelled(this, new PlayerIndexEventArgs(playerIndex));
-
                 ExitScreen();
             }
         }

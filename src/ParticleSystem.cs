@@ -109,7 +109,7 @@ namespace ButtonsGame
         /// </summary>
         public void AddParticles(Vector2 where, float scale)
         {
-            int numParticles = GameplayScreen.Random.Next(minNumParticles, maxNumParticles);
+            int numParticles = GameplayScreen.Random.Next(minNumParticles, maxNumParticles + 1);
 
             for (int i = 0; i < numParticles && freeParticles.Count > 0; i++)
             {

@@ -291,14 +291,10 @@ namespace Microsoft.Xna.Framework.GamerServices
     }
 
     /// <summary>
-    /// A few presence modes; the game also casts numbers that have no name here.
+    /// A presence mode; the game casts a number to it.
     /// </summary>
     public enum GamerPresenceMode
     {
-        None = 0,
-        SinglePlayer,
-        Multiplayer,
-        Paused,
     }
 
     /// <summary>
@@ -384,13 +380,8 @@ namespace Microsoft.Xna.Framework.GamerServices
             boneTransforms = new ReadOnlyCollection<Matrix>(bones);
         }
 
-        public TimeSpan Length
-        {
-            get { return length; }
-        }
-
         /// <summary>
-        /// How far the animation has played, from zero to Length.
+        /// How far the animation has played, from zero to its length.
         /// </summary>
         public TimeSpan CurrentPosition
         {

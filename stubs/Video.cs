@@ -1,8 +1,9 @@
-// Stand-in for XNA's video playback, which MonoGame DesktopGL lacks (its Video and
-// VideoPlayer throw NotImplementedException). These types shadow MonoGame's: a Video is
-// loaded from a small placeholder .xnb holding width, height and duration, and the player
-// shows a black frame of that size until the duration has passed.
-
+/*
+ * Stand-in for XNA's video playback, which MonoGame DesktopGL lacks (its Video and
+ * VideoPlayer throw NotImplementedException). These types shadow MonoGame's: a Video is
+ * loaded from a small placeholder .xnb holding width, height and duration, and the player
+ * shows a black frame of that size until the duration has passed.
+ */
 using System;
 using System.Diagnostics;
 using Microsoft.Xna.Framework.Content;

@@ -27,7 +27,7 @@ namespace ButtonsGame.Tests
 
                 fire.AddParticles(new Vector2(640, 360), 1);
                 int burst = live();
-                Assert.InRange(burst, 20, 24);
+                Assert.InRange(burst, 20, 25);
                 Assert.Equal(particles.Length - burst, free.Count);
 
                 // Lifetimes are 0.5 to 1 s.
@@ -39,7 +39,7 @@ namespace ButtonsGame.Tests
                 Assert.Equal(particles.Length, free.Count);
 
                 fire.AddParticles(new Vector2(10, 10), 1);
-                Assert.InRange(live(), 20, 24);
+                Assert.InRange(live(), 20, 25);
             }
         }
 
