@@ -559,6 +559,7 @@ namespace ButtonsGame
             {
                 this.ExitScreen();
                 LoadingScreen.Load(this.ScreenManager, false, null, new BackgroundScreen(game), new MainMenuScreen(game));
+                return;
             }
 
             if (saveData.Difficulty.Equals(DifficultyType.Easy))
@@ -1183,6 +1184,7 @@ namespace ButtonsGame
             blendedAnimation.Play(loseAvatarAnimations[random.Next(0, maxLoseAvatarAnimations)]);
             buttonPressedTime = gameTime.TotalGameTime;     //reset last button press
             sequenceIndex = 0;                              //reset sequence index
+            CheckPlayersButtonPresses = false;              //no press until the next players turn
 
             showGuideButtonRed = true;
         }

@@ -56,13 +56,14 @@ namespace ButtonsGame
         public static SaveData LoadGameData(StorageDevice device)
         {
             SaveData data = new SaveData();
+            StorageContainer container = null;
 
           
 
             try
             {
                 // Open a storage container
-                StorageContainer container = device.OpenContainer(containerName);
+                container = device.OpenContainer(containerName);
                 using (container)
                 {
                     // Combine the name of the container and file name
@@ -103,6 +104,14 @@ namespace ButtonsGame
             {
                 // Report the error.
                 Trace.WriteLine(string.Format("{0}", e.Message));
+            }
+            finally
+            {
+                // The container reopened after the first save is not the one the using block disposes.
+                if (container != null)
+                {
+                    container.Dispose();
+                }
             }
 
             return data;

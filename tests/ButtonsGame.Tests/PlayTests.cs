@@ -76,6 +76,19 @@ namespace ButtonsGame.Tests
                 Assert.Equal(1, Level);
                 yield return UntilPlayersTurn();
                 Assert.Single(Sequence);
+
+                // A pressed in the frame the last life's time runs out: game over, and A plays again.
+                Game.IsFixedTimeStep = false;   // one update a frame from the next frame on
+                TimeSpan last;
+                do { last = Now; yield return null; } while (Now - last == Game.TargetElapsedTime);
+                R.Set(Gameplay, "gameLives", 1);
+                R.Set(Gameplay, "buttonPressedTime", Now - TimeSpan.FromSeconds(6));
+                Sdl.Key(Keys.A, true, Game.Window.Handle);
+                yield return null;
+                Assert.True(Keyboard.GetState().IsKeyDown(Keys.A));
+                Assert.Equal("ComputersTurn", State);
+                Assert.Equal(3, Lives);
+                Assert.Empty(Sequence);
             }
         }
 
