@@ -256,8 +256,7 @@ namespace ButtonsGame
         /// </summary>
         private string GetChallengeDescription(int Num)
         {
-            int Temp = Num;
-            switch (Temp)
+            switch (Num)
             {
                 case 1:
                     return Resource.Challenge1;

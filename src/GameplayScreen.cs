@@ -1011,9 +1011,7 @@ namespace ButtonsGame
         {
             needNewComputerPress = false;
 
-            int num = random.Next(1, 5);
-
-            switch (num)
+            switch (random.Next(1, 5))
             {
                 case 1:
                     sequence.Add(xbox360AButton);
@@ -1506,14 +1504,14 @@ namespace ButtonsGame
                     if (menuNum == 1)
                     {
                         //scoreboard
-                        spriteBatch.DrawString(font, Resource.Level, new Vector2((float)scoreboardOffset, 237f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        spriteBatch.DrawString(font, "  " + gameLevel.ToString(), new Vector2((float)scoreboardOffset, 272f), Color.LightCyan, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        spriteBatch.DrawString(font, Resource.Lives, new Vector2((float)scoreboardOffset, 307f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        spriteBatch.DrawString(font, "  " + gameLives.ToString(), new Vector2((float)scoreboardOffset, 342f), Color.LightCyan, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        spriteBatch.DrawString(font, Resource.HighScore, new Vector2((float)scoreboardOffset, 377f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        spriteBatch.DrawString(font, "  " + saveData.HighScore.ToString(), new Vector2((float)scoreboardOffset, 412f), Color.LightCyan, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        spriteBatch.DrawString(font, Resource.ButtonCount, new Vector2((float)scoreboardOffset, 447f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        spriteBatch.DrawString(font, "  " + generatedBackgroundButtons.ToString(), new Vector2((float)scoreboardOffset, 482f), Color.LightCyan, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        spriteBatch.DrawString(font, Resource.Level, new Vector2(scoreboardOffset, 237f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        spriteBatch.DrawString(font, "  " + gameLevel.ToString(), new Vector2(scoreboardOffset, 272f), Color.LightCyan, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        spriteBatch.DrawString(font, Resource.Lives, new Vector2(scoreboardOffset, 307f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        spriteBatch.DrawString(font, "  " + gameLives.ToString(), new Vector2(scoreboardOffset, 342f), Color.LightCyan, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        spriteBatch.DrawString(font, Resource.HighScore, new Vector2(scoreboardOffset, 377f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        spriteBatch.DrawString(font, "  " + saveData.HighScore.ToString(), new Vector2(scoreboardOffset, 412f), Color.LightCyan, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        spriteBatch.DrawString(font, Resource.ButtonCount, new Vector2(scoreboardOffset, 447f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        spriteBatch.DrawString(font, "  " + generatedBackgroundButtons.ToString(), new Vector2(scoreboardOffset, 482f), Color.LightCyan, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
 
                         if (gamer != null)
                         {
@@ -1524,33 +1522,33 @@ namespace ButtonsGame
                     if (menuNum == 2)
                     {
                         //control menu
-                        spriteBatch.DrawString(font, Resource.BrowseMenu, new Vector2((float)scoreboardOffset, 237f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        DrawTexture(DPadUp, Color.White, (int)menuIconOffset, -70, 0.4f);
+                        spriteBatch.DrawString(font, Resource.BrowseMenu, new Vector2(scoreboardOffset, 237f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        DrawTexture(DPadUp, Color.White, menuIconOffset, -70, 0.4f);
 
-                        spriteBatch.DrawString(font, Resource.SwitchMenu, new Vector2((float)scoreboardOffset, 307f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        DrawTexture(DPadDown, Color.White, (int)menuIconOffset, 0, 0.4f);
+                        spriteBatch.DrawString(font, Resource.SwitchMenu, new Vector2(scoreboardOffset, 307f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        DrawTexture(DPadDown, Color.White, menuIconOffset, 0, 0.4f);
 
-                        spriteBatch.DrawString(font, Resource.HideShowLeft, new Vector2((float)scoreboardOffset, 377f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        DrawTexture(DPadLeft, Color.White, (int)menuIconOffset, scoreboardLeftOffset, 0.4f);
+                        spriteBatch.DrawString(font, Resource.HideShowLeft, new Vector2(scoreboardOffset, 377f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        DrawTexture(DPadLeft, Color.White, menuIconOffset, scoreboardLeftOffset, 0.4f);
 
-                        spriteBatch.DrawString(font, Resource.HideShowRight, new Vector2((float)scoreboardOffset, 447), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        DrawTexture(DPadRight, Color.White, (int)menuIconOffset, 140, 0.4f);
+                        spriteBatch.DrawString(font, Resource.HideShowRight, new Vector2(scoreboardOffset, 447), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        DrawTexture(DPadRight, Color.White, menuIconOffset, 140, 0.4f);
                     }
 
                     if (menuNum == 3)
                     {
                         //game items menu
-                        spriteBatch.DrawString(font, Resource.MyAvatar, new Vector2((float)scoreboardOffset, 237f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        DrawTexture(leftBumper, Color.White, (int)menuIconOffset, -70, 0.4f);
+                        spriteBatch.DrawString(font, Resource.MyAvatar, new Vector2(scoreboardOffset, 237f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        DrawTexture(leftBumper, Color.White, menuIconOffset, -70, 0.4f);
 
-                        spriteBatch.DrawString(font, Resource.RandomAvatar, new Vector2((float)scoreboardOffset, 307f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        DrawTexture(rightBumper, Color.White, (int)menuIconOffset, 0, 0.4f);
+                        spriteBatch.DrawString(font, Resource.RandomAvatar, new Vector2(scoreboardOffset, 307f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        DrawTexture(rightBumper, Color.White, menuIconOffset, 0, 0.4f);
 
-                        spriteBatch.DrawString(font, Resource.NewBackground, new Vector2((float)scoreboardOffset, 377f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        DrawTexture(leftThumbstick, Color.White, (int)menuIconOffset, scoreboardLeftOffset, 0.4f);
+                        spriteBatch.DrawString(font, Resource.NewBackground, new Vector2(scoreboardOffset, 377f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        DrawTexture(leftThumbstick, Color.White, menuIconOffset, scoreboardLeftOffset, 0.4f);
 
-                        spriteBatch.DrawString(font, Resource.ChangeMusic, new Vector2((float)scoreboardOffset, 447), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        DrawTexture(rightThumbstick, Color.White, (int)menuIconOffset, 140, 0.4f);
+                        spriteBatch.DrawString(font, Resource.ChangeMusic, new Vector2(scoreboardOffset, 447), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
+                        DrawTexture(rightThumbstick, Color.White, menuIconOffset, 140, 0.4f);
                     }
                 }
 

@@ -121,7 +121,7 @@ namespace ButtonsGame
             {
                 // Adds one to the underlying value. For example, from Easy the result lies past
                 // Easy, so the check below sets Normal and the cycle starts again at Normal.
-                MenuScreen.saveData.Difficulty = (DifficultyType) (MenuScreen.saveData.Difficulty + 1);
+                MenuScreen.saveData.Difficulty = MenuScreen.saveData.Difficulty + 1;
 
                 if(MenuScreen.saveData.Difficulty > DifficultyType.Easy)
                 {
@@ -138,7 +138,7 @@ namespace ButtonsGame
         /// </summary>
         void ModeMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            MenuScreen.saveData.Mode = (ModeType)(MenuScreen.saveData.Mode + 1);
+            MenuScreen.saveData.Mode = MenuScreen.saveData.Mode + 1;
 
             if (MenuScreen.saveData.Mode > ModeType.Blackout)
             {
@@ -153,7 +153,7 @@ namespace ButtonsGame
         /// </summary>
         void AvatarMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            MenuScreen.saveData.Avatar = (AvatarType)(MenuScreen.saveData.Avatar + 1);
+            MenuScreen.saveData.Avatar = MenuScreen.saveData.Avatar + 1;
 
             if (MenuScreen.saveData.Avatar > AvatarType.Random)
             {
@@ -168,7 +168,7 @@ namespace ButtonsGame
         /// </summary>
         void AvatarPositionMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            MenuScreen.saveData.AvatarPosition = (AvatarPositionType)(MenuScreen.saveData.AvatarPosition + 1);
+            MenuScreen.saveData.AvatarPosition = MenuScreen.saveData.AvatarPosition + 1;
 
             if (MenuScreen.saveData.AvatarPosition > AvatarPositionType.Left)
             {
@@ -180,7 +180,7 @@ namespace ButtonsGame
 
         void MusicMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            MenuScreen.saveData.Music = (MusicType)(MenuScreen.saveData.Music + 1);
+            MenuScreen.saveData.Music = MenuScreen.saveData.Music + 1;
 
             if (MenuScreen.saveData.Music > MusicType.None)
             {
@@ -198,7 +198,7 @@ namespace ButtonsGame
         /// </summary>
         void ControllerRumbleMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            MenuScreen.saveData.ControllerRumble = (ControllerRumbleType)(MenuScreen.saveData.ControllerRumble + 1);
+            MenuScreen.saveData.ControllerRumble = MenuScreen.saveData.ControllerRumble + 1;
 
             if (MenuScreen.saveData.ControllerRumble > ControllerRumbleType.Off)
             {
@@ -214,7 +214,7 @@ namespace ButtonsGame
         /// </summary>
         void BGColorMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            MenuScreen.saveData.BackgroundColor = (ColorType)(MenuScreen.saveData.BackgroundColor + 1);
+            MenuScreen.saveData.BackgroundColor = MenuScreen.saveData.BackgroundColor + 1;
 
             if (MenuScreen.saveData.BackgroundColor > ColorType.Brown)
             {
@@ -226,7 +226,7 @@ namespace ButtonsGame
 
         void BackMeshColorMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            MenuScreen.saveData.BackMeshColor = (ColorType)(MenuScreen.saveData.BackMeshColor + 1);
+            MenuScreen.saveData.BackMeshColor = MenuScreen.saveData.BackMeshColor + 1;
 
             if (MenuScreen.saveData.BackMeshColor > ColorType.Brown)
             {
@@ -238,7 +238,7 @@ namespace ButtonsGame
 
         void FrontMeshColorMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            MenuScreen.saveData.FrontMeshColor = (ColorType)(MenuScreen.saveData.FrontMeshColor + 1);
+            MenuScreen.saveData.FrontMeshColor = MenuScreen.saveData.FrontMeshColor + 1;
 
             if (MenuScreen.saveData.FrontMeshColor > ColorType.Brown)
             {
@@ -253,7 +253,7 @@ namespace ButtonsGame
         /// </summary>
         void BackMeshTypeMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            MenuScreen.saveData.BackMeshType = (MeshType)(MenuScreen.saveData.BackMeshType + 1);
+            MenuScreen.saveData.BackMeshType = MenuScreen.saveData.BackMeshType + 1;
 
             if (MenuScreen.saveData.BackMeshType > MeshType.None)
             {
@@ -265,7 +265,7 @@ namespace ButtonsGame
 
         void FrontMeshTypeMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            MenuScreen.saveData.FrontMeshType = (MeshType)(MenuScreen.saveData.FrontMeshType + 1);
+            MenuScreen.saveData.FrontMeshType = MenuScreen.saveData.FrontMeshType + 1;
 
             if (MenuScreen.saveData.FrontMeshType > MeshType.None)
             {

@@ -44,7 +44,7 @@ namespace ButtonsGame
         {
             // Leaves the game session for a fresh background and main menu by way of the loading
             // screen.
-            LoadingScreen.Load(ScreenManager, false, (PlayerIndex?)null, new BackgroundScreen(game),
+            LoadingScreen.Load(ScreenManager, false, null, new BackgroundScreen(game),
                                                    new MainMenuScreen(game));
         }
    
