@@ -332,20 +332,20 @@ namespace ButtonsGame
 
         private void CheckComputerButtonPresses(GameTime gameTime)
         {
-            GameObject g = sequence[sequenceIndex];
-                if (g.type.Equals("A"))
+            GameObject sequenceButton = sequence[sequenceIndex];
+                if (sequenceButton.type.Equals("A"))
                 {
                     SequenceUpdate(gameTime, aButton, greenTint,"beep_A");
                 }
-                 else if (g.type.Equals("B"))
+                 else if (sequenceButton.type.Equals("B"))
                  {
                     SequenceUpdate(gameTime, bButton, redTint,"beep_B");
                 }
-                 else if (g.type.Equals("X"))
+                 else if (sequenceButton.type.Equals("X"))
                  {
                     SequenceUpdate(gameTime, xButton, blueTint,"beep_X");
                 }
-                 else if (g.type.Equals("Y"))
+                 else if (sequenceButton.type.Equals("Y"))
                  {
                     SequenceUpdate(gameTime, yButton, yellowTint,"beep_Y");
                 }

@@ -242,7 +242,7 @@ namespace ButtonsGame
             blendedAnimation = new AvatarBlendedAnimation(waitingAvatarAnimations[random.Next(0, maxWaitingAvatarAnimations)]);
                         
             world = Matrix.CreateRotationY(MathHelper.Pi);
-            Matrix target = Matrix.CreateLookAt(new Vector3(0.0f, 00, cameraDistance), new Vector3(0, 1, 0), Vector3.Up);
+            Matrix target = Matrix.CreateLookAt(new Vector3(0.0f, 0, cameraDistance), new Vector3(0, 1, 0), Vector3.Up);
             view = Matrix.CreateRotationY(MathHelper.ToRadians(cameraRotation)) * Matrix.CreateRotationX(MathHelper.ToRadians(cameraArc)) * target;
 
 
@@ -274,9 +274,9 @@ namespace ButtonsGame
             
             //setup xbox360 controllers
             xbox360Controller = new GameObject(content.Load<Texture2D>("Sprites\\xbox360controller"), new Vector2(viewPortRect.Width / 2, viewPortRect.Height / 2), 1.2f, true, "empty");
-            xbox360GuideGray = new GameObject(content.Load<Texture2D>("Sprites\\360GuideGray"), new Vector2(viewPortRect.Width / 2, viewPortRect.Height / 2 - scoreboardLeftOffset), 0.6f, true, "empty");
-            xbox360GuideGreen = new GameObject(content.Load<Texture2D>("Sprites\\360GuideGreen"), new Vector2(viewPortRect.Width / 2, viewPortRect.Height / 2 - scoreboardLeftOffset), 0.6f, false, "empty");
-            xbox360GuideRed = new GameObject(content.Load<Texture2D>("Sprites\\360GuideRed"), new Vector2(viewPortRect.Width / 2, viewPortRect.Height / 2 - scoreboardLeftOffset), 0.6f, false, "empty");
+            xbox360GuideGray = new GameObject(content.Load<Texture2D>("Sprites\\360GuideGray"), new Vector2(viewPortRect.Width / 2, viewPortRect.Height / 2 - 70), 0.6f, true, "empty");
+            xbox360GuideGreen = new GameObject(content.Load<Texture2D>("Sprites\\360GuideGreen"), new Vector2(viewPortRect.Width / 2, viewPortRect.Height / 2 - 70), 0.6f, false, "empty");
+            xbox360GuideRed = new GameObject(content.Load<Texture2D>("Sprites\\360GuideRed"), new Vector2(viewPortRect.Width / 2, viewPortRect.Height / 2 - 70), 0.6f, false, "empty");
 
             xbox360AButton = new GameObject(content.Load<Texture2D>("Sprites\\large_face_a"), new Vector2(viewPortRect.Width / 2 + 166, viewPortRect.Height / 2 - 31), xbox360ButtonLargeScale, true, "A");
             xbox360BButton = new GameObject(content.Load<Texture2D>("Sprites\\large_face_b"), new Vector2(viewPortRect.Width / 2 + 209, viewPortRect.Height / 2 - 73), xbox360ButtonLargeScale, true, "B");
@@ -438,7 +438,7 @@ namespace ButtonsGame
                 if (lastGamePadState.Buttons.RightStick != ButtonState.Pressed)
                 {
                     saveData.Music = saveData.Music + 1;
-                    if ((int)saveData.Music > 6)
+                    if (saveData.Music > MusicType.None)
                     {
                         saveData.Music = MusicType.Random;
                     }
@@ -1307,7 +1307,7 @@ namespace ButtonsGame
                     case 100:
                         if (saveData.Difficulty.Equals(DifficultyType.Easy))
                         {
-                            gameLives = gameLives + maxTrialLevel;
+                            gameLives = gameLives + 10;
                         }
                         else
                         {
@@ -1529,7 +1529,7 @@ namespace ButtonsGame
                         DrawTexture(DPadDown, Color.White, menuIconOffset, 0, 0.4f);
 
                         spriteBatch.DrawString(font, Resource.HideShowLeft, new Vector2(scoreboardOffset, 377f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        DrawTexture(DPadLeft, Color.White, menuIconOffset, scoreboardLeftOffset, 0.4f);
+                        DrawTexture(DPadLeft, Color.White, menuIconOffset, 70, 0.4f);
 
                         spriteBatch.DrawString(font, Resource.HideShowRight, new Vector2(scoreboardOffset, 447), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
                         DrawTexture(DPadRight, Color.White, menuIconOffset, 140, 0.4f);
@@ -1545,7 +1545,7 @@ namespace ButtonsGame
                         DrawTexture(rightBumper, Color.White, menuIconOffset, 0, 0.4f);
 
                         spriteBatch.DrawString(font, Resource.NewBackground, new Vector2(scoreboardOffset, 377f), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
-                        DrawTexture(leftThumbstick, Color.White, menuIconOffset, scoreboardLeftOffset, 0.4f);
+                        DrawTexture(leftThumbstick, Color.White, menuIconOffset, 70, 0.4f);
 
                         spriteBatch.DrawString(font, Resource.ChangeMusic, new Vector2(scoreboardOffset, 447), Color.White, 0f, new Vector2(0f, 0f), 1.55f, SpriteEffects.None, 0f);
                         DrawTexture(rightThumbstick, Color.White, menuIconOffset, 140, 0.4f);
